@@ -1,0 +1,36 @@
+using System;
+using System.Web.SessionState;
+using System.Web;
+using TraceNet.Utility;
+using TraceNet.Output;
+using System.IO;
+
+namespace TraceNet
+{
+    public class TraceNetModule : IHttpModule, IRequiresSessionState
+    {
+        #region IHttpModule Members
+
+        public void Dispose()
+        {
+        }
+
+        public void Init(HttpApplication application)
+        {
+            application.PostRequestHandlerExecute += new EventHandler(Application_PostRequestHandlerExecute);
+        }
+
+        void Application_PostRequestHandlerExecute(object source, EventArgs e)
+        {
+            string requestUrl = HttpContext.Current.Request.Url.AbsolutePath;
+
+            if (UriUtil.GetParamValueInBool("Trace") && ".aspx,.asmx,.ashx".Contains(Path.GetExtension(requestUrl).ToLower()))
+            {
+                // Trace Page
+                PerformanceTraceOutput.WritePerformanceTrace();
+            }
+        }
+
+        #endregion
+    }
+}
