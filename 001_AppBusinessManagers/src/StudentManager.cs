@@ -1,7 +1,6 @@
 using App.Data.DAO;
 using App.Data.Entity;
 using System.Collections.Generic;
-using TraceNet.Attributes;
 using TraceNet.Factory;
 
 namespace App.Business.Managers

@@ -22,7 +22,7 @@ namespace TraceNet.Factory
             return object_inctance;
         }
 
-        public static T GetObject(object[] ConstructorArgs)
+        public static T GetObject(params object[] ConstructorArgs)
         {
             object object_inctance;
             if (PerformanceTracer.TraceEnabled)
