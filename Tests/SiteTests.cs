@@ -52,17 +52,16 @@ public class SiteTests
     }
 
     [Fact]
-    public async Task PostbackTracedWithTheException()
+    public async Task PostbackTracedWithTheNestedCall()
     {
         string html = await FindAsync(Browser(), "/Default.aspx?Trace=true", "Sam");
 
         Assert.Contains("Found 0 student(s) named Sam.", html);
-        Assert.Equal(new[] { "0. FindButton_Click() at Default.aspx", "1. StudentDAO.GetAll()", "2. StudentDAO.GetById()", "3. StudentDAO.GetByName()" }, TraceRows(html));
+        Assert.Equal(new[] { "0. FindButton_Click() at Default.aspx", "1. StudentDAO.GetAll()", "2. StudentDAO.GetById()", "3. StudentDAO.GetByName()", "4. StudentDAO.GetById()" }, TraceRows(html));
         Assert.Contains("Id=1", html);
         Assert.Contains("Name=&quot;Sam&quot;", html);
-        Assert.Contains("Exception occurred:", html);
-        Assert.Contains("Exception type = System.NullReferenceException", html);
-        Assert.DoesNotContain("at Castle.", html);
+        Assert.Contains("Id=6", html);
+        Assert.DoesNotContain("Exception occurred:", html);
     }
 
     [Theory]
@@ -78,11 +77,11 @@ public class SiteTests
     }
 
     [Fact]
-    public async Task FindUntracedShowsTheExceptionMessage()
+    public async Task FindUntracedShowsTheCount()
     {
         string html = await FindAsync(Browser(), "/Default.aspx", "Sam");
 
-        Assert.Contains("<span id=\"ResultLabel\">Object reference not set to an instance of an object", html);
+        Assert.Contains("<span id=\"ResultLabel\">Found 0 student(s) named Sam.", html);
         Assert.DoesNotContain("<table", html);
     }
 
@@ -96,6 +95,15 @@ public class SiteTests
         Assert.DoesNotContain("<table", page);
         Assert.Equal(LoadStudentsTrace, TraceRows(await client.GetStringAsync("/traced/TraceNet.axd")));
         Assert.Empty(TraceRows(await client.GetStringAsync("/traced/TraceNet.axd")));
+    }
+
+    [Fact]
+    public async Task TracingInConfigNumbersPast32767Calls()
+    {
+        // Each load traces 5 calls into the session until the viewer is asked: load 6554 passes serial 32767.
+        HttpClient client = Browser();
+        for (int load = 1; load <= 6554; load++)
+            Assert.Contains("Saved 2 students.", await client.GetStringAsync("/traced/Default.aspx"));
     }
 
     [Fact]

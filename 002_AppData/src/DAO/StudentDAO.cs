@@ -26,7 +26,7 @@ namespace App.Data.DAO
 
 		public virtual List<Student> GetByName (string Name)
 		{
-			StudentDAO dao = null;
+			StudentDAO dao = new StudentDAO ();
 			dao.GetAll ();
 			this.GetById (6);
 			return new List<Student> ();

@@ -53,8 +53,7 @@ namespace App.PerformanceTrace.Output
             int intSerial = 0;
             if (objSerial != null)
             {
-                // Convert.ToInt16 throws once the stored serial exceeds 32767.
-                intSerial = Convert.ToInt16(objSerial);
+                intSerial = Convert.ToInt32(objSerial);
             }
 
             intSerial++;

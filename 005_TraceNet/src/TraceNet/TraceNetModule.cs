@@ -24,7 +24,7 @@ namespace TraceNet
         {
             string requestUrl = HttpContext.Current.Request.Url.AbsolutePath;
 
-            if (UriUtil.GetParamValueInBool("Trace") && ".aspx,.asmx,.ashx".Contains(Path.GetExtension(requestUrl).ToLower()))
+            if (UriUtil.GetParamValueInBool("Trace") && Array.IndexOf(".aspx,.asmx,.ashx".Split(','), Path.GetExtension(requestUrl).ToLower()) >= 0)
             {
                 // Trace Page
                 PerformanceTraceOutput.WritePerformanceTrace();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 using App.PerformanceTrace.Output;
 using Castle.DynamicProxy;
@@ -52,6 +53,11 @@ namespace App.PerformanceTrace.Interceptors
             }
 
             PerformanceTracer.StoreEntry(entry);
+
+            if (exception != null)
+            {
+                ExceptionDispatchInfo.Capture(exception).Throw();
+            }
         }
 
         /// <summary>

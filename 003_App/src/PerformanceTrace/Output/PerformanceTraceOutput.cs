@@ -88,7 +88,7 @@ namespace App.PerformanceTrace.Output
             StringBuilder sb = new StringBuilder();
 
             sb = sb.AppendFormat(" [Return value = {0}]", HttpUtility.HtmlEncode(retValue));
-            return string.Empty;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace App.PerformanceTrace.Output
             string currentPage = System.Web.HttpContext.Current.Request.Url.AbsolutePath;
             performanceViewerPageName = System.Web.VirtualPathUtility.ToAbsolute(performanceViewerPageName);
 
-            if (String.Compare(currentPage, performanceViewerPageName, true) == 0 ||  !".aspx,.asmx,.ashx".Contains(Path.GetExtension(currentPage).ToLower()))
+            if (String.Compare(currentPage, performanceViewerPageName, true) == 0 ||  Array.IndexOf(".aspx,.asmx,.ashx".Split(','), Path.GetExtension(currentPage).ToLower()) < 0)
             {
                 // clear trace since we are on the trace page, otherwise the previous trace info will be displayed
                 PerformanceTracer.ClearTraceEnties();

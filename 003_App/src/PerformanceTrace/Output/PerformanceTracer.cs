@@ -322,7 +322,7 @@ namespace App.PerformanceTrace.Output
 
             if (serialObj != null)
             {
-                serial = Convert.ToInt16(serialObj);
+                serial = Convert.ToInt32(serialObj);
             }
 
             // increment this last serial

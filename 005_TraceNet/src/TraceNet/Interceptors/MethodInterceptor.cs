@@ -4,6 +4,7 @@ using System.Text;
 using Castle.DynamicProxy;
 using TraceNet.Output;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace TraceNet.Interceptors
 {
@@ -46,6 +47,10 @@ namespace TraceNet.Interceptors
                 entry.Exception = exception;
             }
             PerformanceTracer.StoreEntry(entry);
+            if (exception != null)
+            {
+                ExceptionDispatchInfo.Capture(exception).Throw();
+            }
         }
 
         protected Hashtable Getparameters(IInvocation invocation)

@@ -74,8 +74,8 @@ namespace TraceNet.Output
                 returnval = ReturnValue.ToString();
             }
             StringBuilder strBuilder = new StringBuilder();
-            strBuilder = strBuilder.AppendFormat(" [Return value = {0}]", returnval);
-            return string.Empty;
+            strBuilder = strBuilder.AppendFormat(" [Return value = {0}]", HttpUtility.HtmlEncode(returnval));
+            return strBuilder.ToString();
         }
 
         private static string GetException(Exception ex)

@@ -92,7 +92,7 @@ namespace TraceNet.Output
             int serial = 0;
             if (objSerial != null)
             {
-                serial = Convert.ToInt16(objSerial);
+                serial = Convert.ToInt32(objSerial);
             }
             serial++;
             App.Interceptor.Utility.Storage.SetObject("Serial", serial, isWebMethod);
