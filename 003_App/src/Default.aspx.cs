@@ -40,14 +40,7 @@ public class _Default : Page
 
     protected void FindButton_Click(object sender, EventArgs e)
     {
-        try
-        {
-            List<Student> found = new StudentManager(1, NameBox.Text).GetByName(NameBox.Text);
-            ResultLabel.Text = Server.HtmlEncode(string.Format("Found {0} student(s) named {1}.", found == null ? 0 : found.Count, NameBox.Text));
-        }
-        catch (NullReferenceException ex)
-        {
-            ResultLabel.Text = Server.HtmlEncode(ex.Message);
-        }
+        List<Student> found = new StudentManager(1, NameBox.Text).GetByName(NameBox.Text);
+        ResultLabel.Text = Server.HtmlEncode(string.Format("Found {0} student(s) named {1}.", found.Count, NameBox.Text));
     }
 }
