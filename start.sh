@@ -1,15 +1,15 @@
 #!/bin/bash
-# Builds everything and serves App (003_App) at http://127.0.0.1:8080/Default.aspx with nginx in front
+# Builds everything and serves App at http://127.0.0.1:8080/Default.aspx with nginx in front
 # of fastcgi-mono-server4, until Ctrl+C stops both.
 # "./start.sh test" serves it, with a copy whose web.config has Tracing on at /traced/, runs the tests
 # against both and stops both, passing or failing.
 set -e
 cd "$(dirname "$0")"
 dotnet build TraceNet.slnx
-apps="/:$PWD/003_App"
+apps="/:$PWD/App"
 if [ "$1" = test ]; then
     traced=$(mktemp -d)
-    cp -r 003_App/. "$traced"
+    cp -r App/. "$traced"
     sed -i 's/key="Tracing" value="false"/key="Tracing" value="true"/' "$traced/web.config"
     apps="$apps,/traced:$traced"
 fi
