@@ -11,10 +11,10 @@ namespace App.Data.DAO
 		private int id;
 		private string address;
 
-		public StudentDAO (int a, string b)
+		public StudentDAO (int id, string address)
 		{
-			id = a;
-			address = b;
+			this.id = id;
+			this.address = address;
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace App.PerformanceTrace.Interceptors
             TimeSpan ts = end - start;
             // Arguments are read after Proceed, so out and ref parameters show their returned
             // values.
-            Hashtable hParams = Getparameters(invocation);
+            Hashtable hParams = GetParameters(invocation);
 
 
             TraceEntry entry = new TraceEntry(distance, method, ts.TotalMilliseconds, hParams, Serial);
@@ -54,7 +54,7 @@ namespace App.PerformanceTrace.Interceptors
             return 0;
         }
 
-        protected Hashtable Getparameters(IInvocation invocation)
+        protected Hashtable GetParameters(IInvocation invocation)
         {
             ParameterInfo[] pinfos = invocation.Method.GetParameters();
             object[] args = invocation.Arguments;

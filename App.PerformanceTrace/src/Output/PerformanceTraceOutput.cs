@@ -38,7 +38,7 @@ namespace App.PerformanceTrace.Output
 
             // Clearing after building means each trace is shown once and serials restart for the
             // next one.
-            PerformanceTracer.ClearTraceEnties();
+            PerformanceTracer.ClearTraceEntries();
 
             return sb.ToString();
         }

@@ -40,7 +40,7 @@ namespace App.PerformanceTrace.Output
         /// Clears the serial as well, so the next recorded call in this session is numbered 1
         /// again.
         /// </summary>
-        public static void ClearTraceEnties()
+        public static void ClearTraceEntries()
         {
             HttpContext.Current.Session["TraceInfo"] = null;
             HttpContext.Current.Session["Serial"] = null;

@@ -1,7 +1,7 @@
 namespace App.Interceptor.Utility
 {
     /// <summary>
-    /// Model to hold the list of trace enties.
+    /// Model to hold the list of trace entries.
     /// </summary>
     public class Storage
     {

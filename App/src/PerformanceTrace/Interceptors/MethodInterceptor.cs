@@ -43,7 +43,7 @@ namespace App.PerformanceTrace.Interceptors
 
             TimeSpan duration = end - start;
             
-            Hashtable parameters = Getparameters(invocation);
+            Hashtable parameters = GetParameters(invocation);
                         
             TraceEntry entry = new TraceEntry(indent, name, duration.TotalMilliseconds, parameters, serial, invocation.ReturnValue, isWebMethod);
 
@@ -61,11 +61,11 @@ namespace App.PerformanceTrace.Interceptors
         }
 
         /// <summary>
-        /// Getparameters the specified invocation.
+        /// Gets the parameters of the specified invocation.
         /// </summary>
         /// <param name="invocation">The invocation.</param>
         /// <returns></returns>
-        protected Hashtable Getparameters(IInvocation invocation)
+        protected Hashtable GetParameters(IInvocation invocation)
         {
             ParameterInfo[] parms = invocation.Method.GetParameters();
 

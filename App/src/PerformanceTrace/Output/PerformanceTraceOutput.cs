@@ -38,7 +38,7 @@ namespace App.PerformanceTrace.Output
 
             builder = builder.AppendFormat("</table>");               
 
-            PerformanceTracer.ClearTraceEnties();
+            PerformanceTracer.ClearTraceEntries();
 
             return builder.ToString();
         }
@@ -165,7 +165,7 @@ namespace App.PerformanceTrace.Output
             if (String.Compare(currentPage, performanceViewerPageName, true) == 0 ||  Array.IndexOf(".aspx,.asmx,.ashx".Split(','), Path.GetExtension(currentPage).ToLower()) < 0)
             {
                 // clear trace since we are on the trace page, otherwise the previous trace info will be displayed
-                PerformanceTracer.ClearTraceEnties();
+                PerformanceTracer.ClearTraceEntries();
             }
         }
     }

@@ -303,9 +303,9 @@ namespace App.PerformanceTrace.Output
         }
 
         /// <summary>
-        /// Clears the trace enties.
+        /// Clears the trace entries.
         /// </summary>
-        public static void ClearTraceEnties()
+        public static void ClearTraceEntries()
         {
             Storage.ClearStorage();           
         }

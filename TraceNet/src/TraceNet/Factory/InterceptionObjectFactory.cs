@@ -10,31 +10,31 @@ namespace TraceNet.Factory
         static ProxyGenerator generator = new ProxyGenerator();
         public static T GetObject()
         {
-            T object_inctance;
+            T instance;
             if (PerformanceTracer.TraceEnabled)
             {
-                object_inctance = generator.CreateClassProxy<T>(new MethodInterceptor());
+                instance = generator.CreateClassProxy<T>(new MethodInterceptor());
             }
             else
             {
-                object_inctance = Activator.CreateInstance<T>();
+                instance = Activator.CreateInstance<T>();
             }
-            return object_inctance;
+            return instance;
         }
 
         public static T GetObject(params object[] ConstructorArgs)
         {
-            object object_inctance;
+            object instance;
             if (PerformanceTracer.TraceEnabled)
             {
-                object_inctance = generator.CreateClassProxy(typeof(T), ConstructorArgs, new MethodInterceptor());
+                instance = generator.CreateClassProxy(typeof(T), ConstructorArgs, new MethodInterceptor());
             }
             else
             {
-                object_inctance = Activator.CreateInstance(typeof(T), ConstructorArgs);
+                instance = Activator.CreateInstance(typeof(T), ConstructorArgs);
             }
 
-            return (T)object_inctance;
+            return (T)instance;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace TraceNet.Interceptors
 
             #endregion
 
-            Hashtable parameters = Getparameters(invocation);
+            Hashtable parameters = GetParameters(invocation);
             TraceEntry entry = new TraceEntry(indent, methodName, executionTime.TotalMilliseconds, parameters, serial, invocation.ReturnValue, isWebMethod);
             if (exception != null)
             {
@@ -53,7 +53,7 @@ namespace TraceNet.Interceptors
             }
         }
 
-        protected Hashtable Getparameters(IInvocation invocation)
+        protected Hashtable GetParameters(IInvocation invocation)
         {
             ParameterInfo[] paramObjs = invocation.Method.GetParameters();
             StringBuilder result = new StringBuilder();

@@ -43,7 +43,7 @@ namespace TraceNet.Output
                                                     );
             }
             strBuilder = strBuilder.AppendFormat("</table>");
-            PerformanceTracer.ClearTraceEnties();
+            PerformanceTracer.ClearTraceEntries();
             return strBuilder.ToString();
         }
 
@@ -113,7 +113,7 @@ namespace TraceNet.Output
         public static void WritePerformanceTrace()
         {
             System.Web.HttpContext.Current.Response.Write(GetPerformanceTraceHTML());
-            PerformanceTracer.ClearTraceEnties();
+            PerformanceTracer.ClearTraceEntries();
         }
     }
 }

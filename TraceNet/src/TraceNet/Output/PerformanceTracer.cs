@@ -81,7 +81,7 @@ namespace TraceNet.Output
             return traceEntries;
         }
 
-        public static void ClearTraceEnties()
+        public static void ClearTraceEntries()
         {
             App.Interceptor.Utility.Storage.ClearStorage();
         }
