@@ -60,7 +60,7 @@ namespace App.PerformanceTrace.Interceptors
             object[] args = invocation.Arguments;
             Hashtable ht = new Hashtable();
 
-            foreach (System.Reflection.ParameterInfo p in pinfos)
+            foreach (ParameterInfo p in pinfos)
             {
                 object arg = args[p.Position];
                 String pvalue = arg == null ? "null" : arg.ToString();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Text;
 using Castle.DynamicProxy;
 using TraceNet.Output;
 using System.Reflection;
@@ -56,7 +55,6 @@ namespace TraceNet.Interceptors
         protected Hashtable GetParameters(IInvocation invocation)
         {
             ParameterInfo[] paramObjs = invocation.Method.GetParameters();
-            StringBuilder result = new StringBuilder();
             var valuesPassed = invocation.Arguments;
             Hashtable table = new Hashtable();
             foreach (ParameterInfo param in paramObjs)

@@ -18,8 +18,6 @@ namespace TraceNet.Output
                 return string.Empty;
             }
             StringBuilder strBuilder = new StringBuilder();
-            int serial = traceEntries[0].Indent;
-            List<TraceEntry> filteredEntries = new List<TraceEntry>();
             strBuilder = strBuilder.AppendFormat("<table style=\"font-family:Verdana;font-size:11pt\" cellpadding=\"5px\" cellspacing=\"2px\" width=\"100%\">");
             strBuilder = strBuilder.AppendFormat("<tr style=\"background-color:{0}\"><td style=\"vertical-align:top;width:40px;\">{1}.</td><td style=\"padding-left:{2}px;\"><strong>{3} at {4}</strong></td></tr>"
                                                  , "#aaaaaa"
@@ -112,7 +110,7 @@ namespace TraceNet.Output
 
         public static void WritePerformanceTrace()
         {
-            System.Web.HttpContext.Current.Response.Write(GetPerformanceTraceHTML());
+            HttpContext.Current.Response.Write(GetPerformanceTraceHTML());
             PerformanceTracer.ClearTraceEntries();
         }
     }

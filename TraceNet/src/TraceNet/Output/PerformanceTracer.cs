@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Web;
+using App.Interceptor.Utility;
 using App.Utility.PerformanceTrace;
+using TraceNet.Utility;
 
 namespace TraceNet.Output
 {
@@ -10,13 +12,13 @@ namespace TraceNet.Output
     {
         public static void StoreEntry(TraceEntry entry)
         {
-            List<TraceNet.Output.TraceEntry> traceEntries = App.Interceptor.Utility.Storage.GetObject("TraceInfo") as List<TraceNet.Output.TraceEntry>;
+            List<TraceEntry> traceEntries = Storage.GetObject("TraceInfo") as List<TraceEntry>;
             if (traceEntries == null)
             {
-                traceEntries = new List<TraceNet.Output.TraceEntry>();
+                traceEntries = new List<TraceEntry>();
             }
             traceEntries.Add(entry);
-            App.Interceptor.Utility.Storage.SetObject("TraceInfo", traceEntries, traceEntries[0].IsWebMethod);
+            Storage.SetObject("TraceInfo", traceEntries, traceEntries[0].IsWebMethod);
         }
 
         public static int CalculateIndent(ref bool isWebMethod)
@@ -73,46 +75,46 @@ namespace TraceNet.Output
             return 0;
         }
 
-        public static List<TraceNet.Output.TraceEntry> GetTraceEntries()
+        public static List<TraceEntry> GetTraceEntries()
         {
-            List<TraceNet.Output.TraceEntry> traceEntries = App.Interceptor.Utility.Storage.GetObject("TraceInfo") as List<TraceNet.Output.TraceEntry>;
-            if (traceEntries == null) return new List<TraceNet.Output.TraceEntry>();
+            List<TraceEntry> traceEntries = Storage.GetObject("TraceInfo") as List<TraceEntry>;
+            if (traceEntries == null) return new List<TraceEntry>();
             traceEntries.Sort(new TraceComparer());
             return traceEntries;
         }
 
         public static void ClearTraceEntries()
         {
-            App.Interceptor.Utility.Storage.ClearStorage();
+            Storage.ClearStorage();
         }
 
         public static int GetSerial(bool isWebMethod)
         {
-            object objSerial = App.Interceptor.Utility.Storage.GetObject("Serial");
+            object objSerial = Storage.GetObject("Serial");
             int serial = 0;
             if (objSerial != null)
             {
                 serial = Convert.ToInt32(objSerial);
             }
             serial++;
-            App.Interceptor.Utility.Storage.SetObject("Serial", serial, isWebMethod);
+            Storage.SetObject("Serial", serial, isWebMethod);
             return serial;
         }
 
         public static void SetCurrentlyExecutingMethodInfo(string methodName, string pageName, bool isWebMethod)
         {
-            App.Interceptor.Utility.Storage.SetObject("CurrentMethod", methodName, isWebMethod);
-            App.Interceptor.Utility.Storage.SetObject("CurrentPage", pageName, isWebMethod);
+            Storage.SetObject("CurrentMethod", methodName, isWebMethod);
+            Storage.SetObject("CurrentPage", pageName, isWebMethod);
         }
 
         public static string GetCurrentlyExecutingMethodName()
         {
-            return (App.Interceptor.Utility.Storage.GetObject("CurrentMethod") == null) ? string.Empty : App.Interceptor.Utility.Storage.GetObject("CurrentMethod").ToString();
+            return (Storage.GetObject("CurrentMethod") == null) ? string.Empty : Storage.GetObject("CurrentMethod").ToString();
         }
 
         public static string GetCurrentlyExecutingPageName()
         {
-            return (App.Interceptor.Utility.Storage.GetObject("CurrentPage") == null) ? string.Empty : App.Interceptor.Utility.Storage.GetObject("CurrentPage").ToString();
+            return (Storage.GetObject("CurrentPage") == null) ? string.Empty : Storage.GetObject("CurrentPage").ToString();
         }
 
         public static bool IsPostBack
@@ -133,8 +135,8 @@ namespace TraceNet.Output
                 }
                 else
                 {
-                    bool traceFlag = TraceNet.Utility.UriUtil.GetParamValueInBool("Trace");
-                    if (!traceFlag) traceFlag = TraceNet.Utility.Config.TracingEnabled;
+                    bool traceFlag = UriUtil.GetParamValueInBool("Trace");
+                    if (!traceFlag) traceFlag = Config.TracingEnabled;
                     return traceFlag;
                 }
             }
